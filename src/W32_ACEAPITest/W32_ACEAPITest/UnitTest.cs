@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using ACE;
+using W32_ACEInterface;
 
 using Convert = System.Convert;
 using IntPtr = System.IntPtr;
@@ -1096,10 +1096,10 @@ namespace APIMasterTest
         {
 
             bool testNow = true;
-            if (LoginIfNecessary().bVisitorMgmt == testNow)
+            if (LoginIfNecessary()->bVisitorMgmt == testNow)
             {
 
-                API_LICENCE_KEY_STATUS_T licenceKeyStatus = LoginIfNecessary().licenceKeyStatus;
+                API_LICENCE_KEY_STATUS_T licenceKeyStatus = LoginIfNecessary()->licenceKeyStatus;
             }
         }
 
