@@ -15,8 +15,9 @@ public partial class ACEAPITest {
     public unsafe char* MakeGuid() {
         return (char*)Marshal.StringToHGlobalUni(System.Guid.NewGuid().ToString("B").ToUpperInvariant());
     }
-    protected unsafe API_RETURN_CODES_CS Login(string password, string serverName) {
-        return new AccessEngine().Login(new string(_userName), password, serverName);
+    // logs in as the test user; a null password or server name is the one of the test settings
+    protected unsafe API_RETURN_CODES_CS Login(AccessEngine engine, string password, string serverName) {
+        return engine.Login(new string(_userName), password ?? new string(_password), serverName ?? new string(_serverName));
     }
     public void SetLastName(ACEPersons person) {
         person.LASTNAME = "API managed " + testContextInstance.TestName;
