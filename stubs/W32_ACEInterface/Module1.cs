@@ -131,6 +131,7 @@ public static unsafe class Module1
 
     #region commands
 
+    // the stand-in grants access at every device while a MAC is available
     public static API_RETURN_CODES RequestGrantAccess(CW32_ACEInterface* pACEInterface, int iDeviceNo)
     {
         return Call(pACEInterface, ACEServer.RequestGrantAccess);

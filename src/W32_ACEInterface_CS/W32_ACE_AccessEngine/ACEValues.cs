@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 
 namespace W32_ACEInterface
@@ -27,7 +28,7 @@ namespace W32_ACEInterface
 
         internal static int[] ParseParts(string text, char separator)
         {
-            return System.Array.ConvertAll(text.Split(separator), part => int.Parse(part, CultureInfo.InvariantCulture));
+            return Array.ConvertAll(text.Split(separator), part => int.Parse(part, CultureInfo.InvariantCulture));
         }
     }
 
