@@ -95,6 +95,26 @@ namespace APIMasterTest
         }
 
         [TestMethod]
+        public void UpdateVisitorKeepsDatesThatAreNotSet()
+        {
+            using (ACEVisitors visSet = new ACEVisitors(CreateAndLoginAccessEngine()), visCheck = new ACEVisitors(visSet.GetAccessEngine()))
+            {
+                SetLastName(visSet);
+                FailIfNecessary(visSet.Add());
+                Assert.AreEqual(0, visSet.DATEOFBIRTH.m_iYear);
+                visSet.FIRSTREGISTRATION = new ACEDateT(3, 10, 2007);
+                FailIfNecessary(visSet.Update());
+
+                FailIfNecessary(visCheck.Get(visSet.GetVisitorId()));
+                ACEDateT dateValueOut;
+                FailIfNecessary(visCheck.GetCustomFieldValue("DATEOFBIRTH", out dateValueOut));
+                Assert.IsNull(dateValueOut);
+                Assert.AreEqual(new ACEDateT(3, 10, 2007), visCheck.FIRSTREGISTRATION);
+                FailIfNecessary(visSet.Delete());
+            }
+        }
+
+        [TestMethod]
         public void ResetCustomFieldValue()
         {
             using (ACEPersons persSet = new ACEPersons(CreateAndLoginAccessEngine()), persChangeSet = new ACEPersons(persSet.GetAccessEngine()))

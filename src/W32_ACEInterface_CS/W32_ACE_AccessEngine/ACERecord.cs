@@ -135,10 +135,11 @@ namespace W32_ACEInterface
             date.Set(value.m_iDay, value.m_iMonth, value.m_iYear);
         }
 
+        // a date left at zero, as a field without a date reads, stays without a date
         private void WriteDates()
         {
             foreach (KeyValuePair<string, ACEDateT> date in m_Dates)
-                SetField(date.Key, date.Value.ToString());
+                SetField(date.Key, date.Value == new ACEDateT() ? null : date.Value.ToString());
         }
 
         private static Dictionary<string, string> NewFields()
