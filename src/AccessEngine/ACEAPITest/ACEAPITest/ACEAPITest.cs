@@ -1,25 +1,22 @@
-[Microsoft.VisualStudio.TestTools.UnitTesting.TestClassAttribute]
+using System.Collections.Generic;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+[TestClass]
 public partial class ACEAPITest {
     private unsafe char* _userName;
     private unsafe char* _password;
     private unsafe char* _serverName;
     private unsafe CW32_ACEInterface* _ace;
     private unsafe char* _sessionGuid;
-    protected System.Collections.Generic.List<string> _results;
-    protected Microsoft.VisualStudio.TestTools.UnitTesting.TestContext testContextInstance;
+    protected List<string> _results;
+    protected TestContext testContextInstance;
     public static string textFileDirectory;
     protected unsafe AccessEngine CreateAndLoginAccessEngine() {
         AccessEngine engine = new AccessEngine();
-        API_RETURN_CODES_CS returnCode;
-        string userName, password;
-        string serverName = new string(_serverName);
-        password = new string(_password);
-        userName = new string(_userName);
-        returnCode = engine.Login(userName, password, serverName);
-        FailIfNecessary(returnCode);
+        FailIfNecessary(engine.Login(new string(_userName), new string(_password), new string(_serverName)));
         return engine;
     }
-    public Microsoft.VisualStudio.TestTools.UnitTesting.TestContext TestContext {
+    public TestContext TestContext {
         get {
             return testContextInstance;
         }
@@ -40,10 +37,10 @@ public partial class ACEAPITest {
             return _sessionGuid;
         }
     }
-    public System.Collections.Generic.List<string> Results {
+    public List<string> Results {
         get {
             if (_results == null) {
-                _results = new System.Collections.Generic.List<string>();
+                _results = new List<string>();
             }
             return _results;
         }
@@ -73,7 +70,7 @@ public partial class ACEAPITest {
             } catch (System.Exception ex) {
                 reason = ex.Message;
             } finally {
-                if (string.IsNullOrEmpty(reason) && returnCode != 0) {
+                if (string.IsNullOrEmpty(reason) && returnCode != API_RETURN_CODES.API_E_NO_ERROR) {
                     reason = new string(Module1.GetReturnCodeString(LoginIfNecessary(), returnCode));
                 }
                 if (!string.IsNullOrEmpty(reason)) {
@@ -81,21 +78,17 @@ public partial class ACEAPITest {
                     string serverName = new string(_serverName);
                     string message = string.Format("Login failed with return value={2}, user name='{0}', server name='{1}', reason='{3}'", userName, serverName, (int)returnCode, reason);
                     Results.Add(message);
-                    Microsoft.VisualStudio.TestTools.UnitTesting.Assert.Fail(message);
+                    Assert.Fail(message);
                 }
             }
         }
         return _ace;
     }
     public unsafe void Logout() {
-        CW32_ACEInterface* ace = _ace;
-        if (ace != null) {
-            Module1.LogoutInterface(ace);
-            ace = _ace;
-            if (ace != null) {
-                Module1.DestructInterface(ace);
-                Module1.delete(ace, 4u);
-            }
+        if (_ace != null) {
+            Module1.LogoutInterface(_ace);
+            Module1.DestructInterface(_ace);
+            Module1.delete(_ace, 4u);
             _ace = null;
         }
     }
@@ -105,43 +98,37 @@ public partial class ACEAPITest {
     public unsafe string GetLastErrorString(CW32_ACEInterface* pACEInterface) {
         if (pACEInterface == null) {
             CW32_ACEInterface* ace = LoginIfNecessary();
-            API_RETURN_CODES lastCode = Module1.GetLastReturnCode(LoginIfNecessary());
-            return new string(Module1.GetReturnCodeString(ace, lastCode));
+            return new string(Module1.GetReturnCodeString(ace, Module1.GetLastReturnCode(ace)));
         }
         return new string(Module1.GetReturnCodeString(pACEInterface, Module1.GetLastReturnCode(pACEInterface)));
     }
     public void SaveResults() {
-        System.Exception error = null;
         if (Results.Count > 0) {
-            string fileName, testName;
-            string extension = ".txt";
-            testName = testContextInstance.TestName;
-            fileName = string.Concat(textFileDirectory + testName, extension);
+            string fileName = textFileDirectory + testContextInstance.TestName + ".txt";
             try {
                 System.IO.File.WriteAllLines(fileName, Results);
             } catch (System.Exception ex) {
-                error = ex;
-                Microsoft.VisualStudio.TestTools.UnitTesting.Assert.Fail(error.Message);
+                Assert.Fail(ex.Message);
             }
             Results.Clear();
         }
     }
     public unsafe void FailIfNecessary(API_RETURN_CODES nRetCode, string statement) {
-        if (nRetCode != 0) {
+        if (nRetCode != API_RETURN_CODES.API_E_NO_ERROR) {
             string message;
             string reason = new string(Module1.GetReturnCodeString(LoginIfNecessary(), nRetCode));
             message = string.Format("'{0}' Return code={1}, reason='{2}'", statement, (int)nRetCode, reason);
             Results.Add(message);
-            Microsoft.VisualStudio.TestTools.UnitTesting.Assert.Fail(message);
+            Assert.Fail(message);
         }
     }
     public unsafe void FailIfNecessary(API_RETURN_CODES nRetCode) {
-        if (nRetCode != 0) {
+        if (nRetCode != API_RETURN_CODES.API_E_NO_ERROR) {
             string message;
             string reason = new string(Module1.GetReturnCodeString(LoginIfNecessary(), nRetCode));
             message = string.Format("Return code={0}, reason='{1}'", (int)nRetCode, reason);
             Results.Add(message);
-            Microsoft.VisualStudio.TestTools.UnitTesting.Assert.Fail(message);
+            Assert.Fail(message);
         }
     }
     public void FailIfNecessary(API_RETURN_CODES_CS nRetCode, string statement) {
@@ -153,17 +140,17 @@ public partial class ACEAPITest {
     public unsafe void FailWithErrorText(char* pszErrorText) {
         string message = new string(pszErrorText);
         Results.Add(message);
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.Fail(message);
+        Assert.Fail(message);
     }
     public void FailWithErrorText(string strErrorText) {
         Results.Add(strErrorText);
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.Fail(strErrorText);
+        Assert.Fail(strErrorText);
     }
     public unsafe void FreeGuid(char* pszGuid) {
         Module1.FreeMemory(pszGuid);
     }
     public unsafe string FormatErrorReason(API_RETURN_CODES iErrorCode) {
-        if (iErrorCode == 0) {
+        if (iErrorCode == API_RETURN_CODES.API_E_NO_ERROR) {
             return "";
         }
         string reason = new string(Module1.GetReturnCodeString(LoginIfNecessary(), iErrorCode));
@@ -172,43 +159,43 @@ public partial class ACEAPITest {
     protected unsafe void Compare(LockoutInfo* block1, LockoutInfo* block2) {
         string name1 = new string(Module1.GetStringBuffer((AceString*)block1));
         string name2 = new string(Module1.GetStringBuffer((AceString*)block2));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(string.CompareOrdinal(name1, name2) == 0);
+        Assert.IsTrue(string.CompareOrdinal(name1, name2) == 0);
         string label1 = new string(Module1.GetLabelText((AceLabelHandle*)((byte*)block1 + 4)));
         string label2 = new string(Module1.GetLabelText((AceLabelHandle*)((byte*)block2 + 4)));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(string.CompareOrdinal(label1, label2) == 0);
+        Assert.IsTrue(string.CompareOrdinal(label1, label2) == 0);
         Compare((DateC*)((byte*)block1 + 8), (DateC*)((byte*)block2 + 8));
         Compare((DateC*)((byte*)block1 + 532), (DateC*)((byte*)block2 + 532));
     }
     protected unsafe void Compare(SpecialDateT* sDate1, SpecialDateT* sDate2) {
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)sDate1 + 1024) == *(int*)((byte*)sDate2 + 1024));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)sDate1 + 1028) == *(int*)((byte*)sDate2 + 1028));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)sDate1 + 1032) == *(int*)((byte*)sDate2 + 1032));
+        Assert.IsTrue(*(int*)((byte*)sDate1 + 1024) == *(int*)((byte*)sDate2 + 1024));
+        Assert.IsTrue(*(int*)((byte*)sDate1 + 1028) == *(int*)((byte*)sDate2 + 1028));
+        Assert.IsTrue(*(int*)((byte*)sDate1 + 1032) == *(int*)((byte*)sDate2 + 1032));
     }
     protected unsafe void Compare(IntervalT* ival1, IntervalT* ival2) {
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)ival1 + 512) == *(int*)((byte*)ival2 + 512));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)ival1 + 516) == *(int*)((byte*)ival2 + 516));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)ival1 + 520) == *(int*)((byte*)ival2 + 520));
+        Assert.IsTrue(*(int*)((byte*)ival1 + 512) == *(int*)((byte*)ival2 + 512));
+        Assert.IsTrue(*(int*)((byte*)ival1 + 516) == *(int*)((byte*)ival2 + 516));
+        Assert.IsTrue(*(int*)((byte*)ival1 + 520) == *(int*)((byte*)ival2 + 520));
     }
     protected void Compare(long dt1, long dt2) {
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(dt1 == dt2);
+        Assert.IsTrue(dt1 == dt2);
     }
     protected unsafe void Compare(DateC* d1, DateC* d2) {
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)d1 == *(int*)d2);
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)d1 + 4) == *(int*)((byte*)d2 + 4));
-        Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(*(int*)((byte*)d1 + 8) == *(int*)((byte*)d2 + 8));
+        Assert.IsTrue(*(int*)d1 == *(int*)d2);
+        Assert.IsTrue(*(int*)((byte*)d1 + 4) == *(int*)((byte*)d2 + 4));
+        Assert.IsTrue(*(int*)((byte*)d1 + 8) == *(int*)((byte*)d2 + 8));
     }
-    [Microsoft.VisualStudio.TestTools.UnitTesting.TestCleanupAttribute]
+    [TestCleanup]
     public void TestCleanup() {
         SaveResults();
         Logout();
     }
-    [Microsoft.VisualStudio.TestTools.UnitTesting.AssemblyInitializeAttribute]
-    public static void AssemblyInitialize(Microsoft.VisualStudio.TestTools.UnitTesting.TestContext testContext) {
+    [AssemblyInitialize]
+    public static void AssemblyInitialize(TestContext testContext) {
         string[] folders = new string[] { "Photos", "TextFiles" };
         foreach (string folder in folders) {
             string path = testContext.DeploymentDirectory + "\\" + folder + "\\";
             if (!System.IO.Directory.Exists(path)) {
-                Microsoft.VisualStudio.TestTools.UnitTesting.Assert.IsTrue(System.IO.Directory.CreateDirectory(path) != null);
+                Assert.IsTrue(System.IO.Directory.CreateDirectory(path) != null);
             }
             if (folder == "TextFiles") {
                 textFileDirectory = path;
