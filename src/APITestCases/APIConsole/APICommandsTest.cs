@@ -61,7 +61,7 @@ namespace APIConsole
                     {
                         API_RETURN_CODES apiRetCode = RequestGrantAccessWithParameter(i);
 
-                        insideLoop = !(apiRetCode != API_RETURN_CODES.API_E_NO_ERROR);
+                        insideLoop = apiRetCode == API_RETURN_CODES.API_E_NO_ERROR;
 
                         //if apiRetCode is not API_E_NO_ERROR then the loop should be exited 
                         if (apiRetCode != API_RETURN_CODES.API_E_NO_ERROR)

@@ -32,7 +32,7 @@ namespace APIMasterTest
             string stringValueIn = "Testwörtle";
             FailIfNecessary(managedPerson1.SetCustomFieldValue("MyAdditionalField2", stringValueIn));
             FailIfNecessary(managedPerson1.Update());
-            FailIfNecessary(managedPerson1.SetCustomFieldValue("Der Seebär", (boolValue)));
+            FailIfNecessary(managedPerson1.SetCustomFieldValue("Der Seebär", boolValue));
             FailIfNecessary(managedPerson1.Update());
             
             ACETimeT timeValueIn = new ACETimeT(23, 50, 0);
@@ -59,8 +59,7 @@ namespace APIMasterTest
 
                  bool boolValueOut;
                  FailIfNecessary(managedPerson1.GetCustomFieldValue("Der Seebär", out boolValueOut));
-                 byte boolSuccessRate = (boolValue == boolValueOut) ? (byte)1 : (byte)0;            //compare 
-                 Assert.IsTrue(boolSuccessRate != 0);
+                 Assert.IsTrue(boolValue == boolValueOut);
     
                  ACETimeT timeValueOut=null;
                  FailIfNecessary(managedPerson1.GetCustomFieldValue("Uhrzeitfeld", out timeValueOut));
@@ -152,16 +151,13 @@ namespace APIMasterTest
             string additionalFieldValue = null;
 
             FailIfNecessary(managedPerson1.GetCustomFieldValue("RESERVE1", out additionalFieldValue));
-            var reserve1 = managedPerson1.RESERVE1;
-            Assert.IsTrue(additionalFieldValue == reserve1);
+            Assert.IsTrue(additionalFieldValue == managedPerson1.RESERVE1);
 
             FailIfNecessary(managedPerson1.GetCustomFieldValue("RESERVE9", out additionalFieldValue));
-            var reserve9 = managedPerson1.RESERVE9;
-            Assert.IsTrue(additionalFieldValue == reserve9);
+            Assert.IsTrue(additionalFieldValue == managedPerson1.RESERVE9);
 
             FailIfNecessary(managedPerson1.GetCustomFieldValue("RESERVE10", out additionalFieldValue));
-            var reserve10 = managedPerson1.RESERVE10;
-            Assert.IsTrue(additionalFieldValue == reserve10);
+            Assert.IsTrue(additionalFieldValue == managedPerson1.RESERVE10);
 
             FailIfNecessary(managedPerson1.Update());
 
@@ -295,44 +291,34 @@ namespace APIMasterTest
 
             stringValueOut = null;
             person2.GetCustomFieldValue("RESERVE1", out stringValueOut);
-            var reserve1 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE1 == reserve1);
+            Assert.IsTrue(person1.RESERVE1 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE2", out stringValueOut);
-            var reserve2 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE2 == reserve2);
+            Assert.IsTrue(person1.RESERVE2 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE3", out stringValueOut);
-            var reserve3 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE3 == reserve3);
+            Assert.IsTrue(person1.RESERVE3 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE4", out stringValueOut);
-            var reserve4 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE4 == reserve4);
+            Assert.IsTrue(person1.RESERVE4 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE5", out stringValueOut);
-            var reserve5 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE5 == reserve5);
+            Assert.IsTrue(person1.RESERVE5 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE6", out stringValueOut);
-            var reserve6 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE6 == reserve6);
+            Assert.IsTrue(person1.RESERVE6 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE7", out stringValueOut);
-            var reserve7 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE7 == reserve7);
+            Assert.IsTrue(person1.RESERVE7 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE8", out stringValueOut);
-            var reserve8 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE8 == reserve8);
+            Assert.IsTrue(person1.RESERVE8 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE9", out stringValueOut);
-            var reserve9 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE9 == reserve9);
+            Assert.IsTrue(person1.RESERVE9 == stringValueOut);
 
             person2.GetCustomFieldValue("RESERVE10", out stringValueOut);
-            var reserve10 = stringValueOut;
-            Assert.IsTrue(person1.RESERVE10 == reserve10);
+            Assert.IsTrue(person1.RESERVE10 == stringValueOut);
         }
 
         public void UpdateManagedPersonAndSetValuesFor80AdditionalFields(ACEPersons person)

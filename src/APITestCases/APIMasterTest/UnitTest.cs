@@ -5,10 +5,6 @@ using System.Threading;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using W32_ACEInterface;
 
-using Convert = System.Convert;
-using IntPtr = System.IntPtr;
-using Thread = System.Threading.Thread;
-
 
 #pragma warning disable 
 
@@ -679,8 +675,7 @@ namespace APIMasterTest
             Assert.IsTrue(visCopy.DEPARTMENT == visSource.DEPARTMENT);
 
             Assert.IsTrue(visCopy.EMAIL == visSource.EMAIL);
-            byte boolComp = (byte)((visCopy.EXTOPENTIME.Value() == visSource.EXTOPENTIME.Value()) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.EXTOPENTIME.Value() == visSource.EXTOPENTIME.Value());
             Assert.IsTrue(visCopy.FAXOFFICE == visSource.FAXOFFICE);
 
             Assert.IsTrue(visCopy.FAXPRIVATE == visSource.FAXPRIVATE);
@@ -694,24 +689,20 @@ namespace APIMasterTest
                 FailWithErrorText(" FIRSTREGISTRATION different");
 
             //This only for Admin usage and should can not have been change by any other GUI (ACE.Admin is only the name of the used tool)
-            boolComp = (byte)((visCopy.GLOBALLYADMINISTERED.Value() == visSource.GLOBALLYADMINISTERED.Value()) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.GLOBALLYADMINISTERED.Value() == visSource.GLOBALLYADMINISTERED.Value());
 
             Assert.IsTrue(visCopy.GRADE == visSource.GRADE);
             //0..360, Is saved as an, Unknown=-1
-            boolComp = (byte)((visCopy.HEIGHT == visSource.HEIGHT) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.HEIGHT == visSource.HEIGHT);
 
             //PERSONIDENT_NONE      /**> Keine Identifizierung*/
             //PERSONIDENT_TEXTUAL   /**> Eingabe via Tastatur*/
             //PERSONIDENT_VISUAL    /**> Picture Identifikation*/	
-            boolComp = (byte)((visCopy.IDENTIFICATIONMODE == visSource.IDENTIFICATIONMODE) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.IDENTIFICATIONMODE == visSource.IDENTIFICATIONMODE);
 
 
             //ACEVisitorIdentify  from enum definition
-            boolComp = (byte)((visCopy.IDENTIFIEDBY == visSource.IDENTIFIEDBY) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.IDENTIFIEDBY == visSource.IDENTIFIEDBY);
 
             Assert.IsTrue(visCopy.IDENTPAPER == visSource.IDENTPAPER);
 
@@ -737,8 +728,7 @@ namespace APIMasterTest
 
             //The MARITALSTATUS is saved as an ACEMaritalStateT!, 
             //MS_DIVORCED = 0,MS_MARRIED = 1,MS_SINGLE = 2,MS_WIDOWED = 3,MS_DIVORCED_AND_REMARRIED = 4, MS_WIDOWED_AND_REMARRIED = 5, MS_UNKNOWN = 255
-            boolComp = (byte)((visCopy.MARITALSTATUS == visSource.MARITALSTATUS) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.MARITALSTATUS == visSource.MARITALSTATUS);
             
             Assert.IsTrue(visCopy.NATIONALITY == visSource.NATIONALITY);
 
@@ -769,12 +759,10 @@ namespace APIMasterTest
             Assert.IsTrue(visCopy.REMARKS == visSource.REMARKS);
 
             //Specifies if this is a research person.
-            boolComp = (byte)((visCopy.RESEARCH.Value() == visSource.RESEARCH.Value()) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.RESEARCH.Value() == visSource.RESEARCH.Value());
 
             //The Sex is saved as an , GENDER_UNKNOWN = -1,GENDER_MALE = 0,GENDER_FEMALE = 1
-            boolComp = (byte)((visCopy.SEX == visSource.SEX) ? 1 : 0);
-            Assert.IsTrue(boolComp != 0);
+            Assert.IsTrue(visCopy.SEX == visSource.SEX);
             //Street/Housenumber Max Length is 30 characters of type string
             Assert.IsTrue(visCopy.STREETHOUSENO == visSource.STREETHOUSENO);
 
