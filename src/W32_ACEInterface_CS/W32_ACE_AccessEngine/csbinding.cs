@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 
 namespace msclr
@@ -31,23 +30,18 @@ namespace msclr
 
             private void _CleanUp()
             {
-                LinkedList<object>.Enumerator en = _clean_up_list.GetEnumerator();
-                if (en.MoveNext())
+                foreach (object item in _clean_up_list)
                 {
-                    do
-                    {
-                        var obj = en.Current as IDisposable;
-                        if (obj != null)
-                            obj.Dispose();
-                    }
-                    while (en.MoveNext());
+                    var obj = item as IDisposable;
+                    if (obj != null)
+                        obj.Dispose();
                 }
             }
             #endregion
 
             #region IDisposable implementation
 
-            protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+            protected virtual void Dispose(bool disposing)
             {
                 if (disposing)
                     _CleanUp();
@@ -95,8 +89,7 @@ namespace msclr
 
             #region IDisposable implementation
 
-            [HandleProcessCorruptedStateExceptions]
-            protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+            protected virtual void Dispose(bool disposing)
             {
                 _CleanUp();
             }
@@ -123,8 +116,7 @@ namespace msclr
                 _FREE(_ptr);
             }
 
-            [HandleProcessCorruptedStateExceptions]
-            protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+            protected virtual unsafe void Dispose(bool disposing)
             {
                 if (disposing)
                     _FREE(_ptr);
