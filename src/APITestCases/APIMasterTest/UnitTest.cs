@@ -1136,12 +1136,9 @@ namespace APIMasterTest
             List<String> ids = new List<String>();
             ACEQuery query = new ACEQuery(accessEngine);
             query.Select("VisId", "Visitors", "PersId IN (SELECT PersId FROM PERSONS WHERE LastName LIKE 'Visitor_%')");
-            if (query.FetchNextRow())
+            while (query.FetchNextRow())
             {
-                do
-                {
-                    ids.Add(GetString(query, "VisId"));
-                } while (query.FetchNextRow());
+                ids.Add(GetString(query, "VisId"));
             }
 
             return ids;
@@ -1152,12 +1149,9 @@ namespace APIMasterTest
             List<String> ids = new List<String>();
             ACEQuery query = new ACEQuery(accessEngine);
             query.Select("PersClassId", "PersClasses", "PersClassType='V'");
-            if (query.FetchNextRow())
+            while (query.FetchNextRow())
             {
-                do
-                {
-                    ids.Add(GetString(query, "PersClassId"));
-                } while (query.FetchNextRow());
+                ids.Add(GetString(query, "PersClassId"));
             }
 
             return ids;
