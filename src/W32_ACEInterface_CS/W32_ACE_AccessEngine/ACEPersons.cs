@@ -81,11 +81,13 @@ namespace W32_ACEInterface
 
         public API_RETURN_CODES_CS GetAllLockoutIds(string id, List<string> ids)
         {
-            ACERecord record = new ACERecord(GetAccessEngine(), LockoutIdTable);
-            API_RETURN_CODES_CS nRetCode = record.Get(id);
-            if (nRetCode != API_RETURN_CODES_CS.OK)
-                return nRetCode;
-            return ACEQuery.SelectValues(GetAccessEngine(), "LOCKOUTID", "LOCKOUTS", "PERSID = '" + record.GetField("PERSID") + "'", ids);
+            using (ACERecord record = new ACERecord(GetAccessEngine(), LockoutIdTable))
+            {
+                API_RETURN_CODES_CS nRetCode = record.Get(id);
+                if (nRetCode != API_RETURN_CODES_CS.OK)
+                    return nRetCode;
+                return ACEQuery.SelectValues(GetAccessEngine(), "LOCKOUTID", "LOCKOUTS", "PERSID = '" + record.GetField("PERSID") + "'", ids);
+            }
         }
 
         public API_RETURN_CODES_CS GetAllLockoutIdsCount(string id, out int count)

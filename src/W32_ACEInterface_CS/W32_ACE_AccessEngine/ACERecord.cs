@@ -124,8 +124,10 @@ namespace W32_ACEInterface
             return date;
         }
 
+        // null clears the date
         internal void SetDate(string name, ACEDateT value)
         {
+            value = value ?? new ACEDateT();
             GetDate(name).Set(value.m_iDay, value.m_iMonth, value.m_iYear);
         }
 

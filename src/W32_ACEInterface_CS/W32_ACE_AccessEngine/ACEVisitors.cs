@@ -33,12 +33,14 @@ namespace W32_ACEInterface
         // only a visitor class can be set
         public API_RETURN_CODES_CS SetPersClassId(string persClassId)
         {
-            ACERecord persClass = new ACERecord(GetAccessEngine(), "PERSCLASSES");
-            API_RETURN_CODES_CS nRetCode = persClass.Get(persClassId);
-            if (nRetCode != API_RETURN_CODES_CS.OK)
-                return nRetCode;
-            if (persClass.GetField("PERSCLASSTYPE") != "V")
-                return API_RETURN_CODES_CS.DBADDRESS_ERROR;
+            using (ACERecord persClass = new ACERecord(GetAccessEngine(), "PERSCLASSES"))
+            {
+                API_RETURN_CODES_CS nRetCode = persClass.Get(persClassId);
+                if (nRetCode != API_RETURN_CODES_CS.OK)
+                    return nRetCode;
+                if (persClass.GetField("PERSCLASSTYPE") != "V")
+                    return API_RETURN_CODES_CS.DBADDRESS_ERROR;
+            }
             SetField("PERSCLASSID", persClassId);
             return API_RETURN_CODES_CS.OK;
         }
@@ -56,7 +58,11 @@ namespace W32_ACEInterface
             if (nRetCode != API_RETURN_CODES_CS.OK)
                 return nRetCode;
             m_Visit.SetField("PERSID", GetPersonId());
-            return m_Visit.Add();
+            // no person stays without its visitor row
+            nRetCode = m_Visit.Add();
+            if (nRetCode != API_RETURN_CODES_CS.OK)
+                base.Delete();
+            return nRetCode;
         }
 
         public override API_RETURN_CODES_CS Get(string id)
