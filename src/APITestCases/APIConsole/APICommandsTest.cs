@@ -51,8 +51,8 @@ namespace APIConsole
             _APICommandsTest_RequestSwitchMAC();
 
             bool insideLoop = true;
-            System.TimeSpan startTime = System.DateTime.Now.TimeOfDay;
-            while (System.DateTime.Now.TimeOfDay.Subtract(startTime).Duration().TotalMinutes < 2.5)
+            System.DateTime startTime = System.DateTime.Now;
+            while (System.DateTime.Now.Subtract(startTime).Duration().TotalMinutes < 2.5)
 
             {
                 if (insideLoop)

@@ -34,7 +34,7 @@ namespace APIConsole
         [TestMethod]
         public void Negative_SetManagedVisitorClassId()
         {
-            ACEVisitors vis = new ACEVisitors(CreateAndLoginAccessEngine());
+            using ACEVisitors vis = new ACEVisitors(CreateAndLoginAccessEngine());
             string wrongVisClassId = "FF0000E500000001";
 
             for (uint i = 2; i > 0; --i)

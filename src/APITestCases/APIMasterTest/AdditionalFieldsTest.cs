@@ -54,24 +54,24 @@ namespace APIMasterTest
 
                  //Check now that these values really have been written 
                  string stringValueOut = null;
-                 FailIfNecessary(managedPerson1.GetCustomFieldValue("MyAdditionalField2", out stringValueOut));
+                 FailIfNecessary(managedPerson2.GetCustomFieldValue("MyAdditionalField2", out stringValueOut));
                  Assert.IsTrue(stringValueIn == stringValueOut);
 
                  bool boolValueOut;
-                 FailIfNecessary(managedPerson1.GetCustomFieldValue("Der Seebär", out boolValueOut));
+                 FailIfNecessary(managedPerson2.GetCustomFieldValue("Der Seebär", out boolValueOut));
                  Assert.IsTrue(boolValue == boolValueOut);
     
                  ACETimeT timeValueOut=null;
-                 FailIfNecessary(managedPerson1.GetCustomFieldValue("Uhrzeitfeld", out timeValueOut));
+                 FailIfNecessary(managedPerson2.GetCustomFieldValue("Uhrzeitfeld", out timeValueOut));
                  Assert.IsTrue(timeValueIn == timeValueOut);
 
                  ACEDateT dateValueOut=null;
-                 FailIfNecessary(managedPerson1.GetCustomFieldValue("Datumfeld", out dateValueOut));
+                 FailIfNecessary(managedPerson2.GetCustomFieldValue("Datumfeld", out dateValueOut));
                  var dateValueCheck = new ACEDateT(dateValueOut);
                  Assert.IsTrue(dateValueIn == dateValueCheck);
 
                  ACEDateTimeT dateTimeValueOut=null;
-                 FailIfNecessary(managedPerson1.GetCustomFieldValue("Datum+Uhrzeitfeld", out dateTimeValueOut));
+                 FailIfNecessary(managedPerson2.GetCustomFieldValue("Datum+Uhrzeitfeld", out dateTimeValueOut));
                  Assert.IsTrue(dateTimeValueIn == dateTimeValueOut);
 
                 //Now delete this person
@@ -241,20 +241,20 @@ namespace APIMasterTest
             FailIfNecessary(managedPerson1.SetCustomFieldValue("Uhrzeitfeld", timeNullPtr));
             FailIfNecessary(managedPerson1.SetCustomFieldValue("Datumfeld", dateNullPtr));
             FailIfNecessary(managedPerson1.SetCustomFieldValue("Datum+Uhrzeitfeld", dateTimeNullPtr));
-            managedPerson1.Update();
+            FailIfNecessary(managedPerson1.Update());
 
             FailIfNecessary(managedPerson2.Get(managedPerson1.GetPersonId()));
             stringNullPtr = null;
-            FailIfNecessary(managedPerson1.GetCustomFieldValue("MyAdditionalField2", out stringNullPtr));
+            FailIfNecessary(managedPerson2.GetCustomFieldValue("MyAdditionalField2", out stringNullPtr));
             Assert.IsTrue(string.IsNullOrEmpty(stringNullPtr));
             stringNullPtr = null;
-            FailIfNecessary(managedPerson1.SetCustomFieldValue("Uhrzeitfeld", stringNullPtr));
+            FailIfNecessary(managedPerson2.GetCustomFieldValue("Uhrzeitfeld", out stringNullPtr));
             Assert.IsTrue(string.IsNullOrEmpty(stringNullPtr));
             stringNullPtr = null;
-            FailIfNecessary(managedPerson1.SetCustomFieldValue("Datumfeld", stringNullPtr));
+            FailIfNecessary(managedPerson2.GetCustomFieldValue("Datumfeld", out stringNullPtr));
             Assert.IsTrue(string.IsNullOrEmpty(stringNullPtr));
             stringNullPtr = null;
-            FailIfNecessary(managedPerson1.SetCustomFieldValue("Datum+Uhrzeitfeld", stringNullPtr));
+            FailIfNecessary(managedPerson2.GetCustomFieldValue("Datum+Uhrzeitfeld", out stringNullPtr));
             Assert.IsTrue(string.IsNullOrEmpty(stringNullPtr));
 
             //Now delete this person
@@ -290,34 +290,34 @@ namespace APIMasterTest
             Assert.IsTrue(person1.RESERVE10 == person2.RESERVE10);
 
             stringValueOut = null;
-            person2.GetCustomFieldValue("RESERVE1", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE1", out stringValueOut));
             Assert.IsTrue(person1.RESERVE1 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE2", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE2", out stringValueOut));
             Assert.IsTrue(person1.RESERVE2 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE3", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE3", out stringValueOut));
             Assert.IsTrue(person1.RESERVE3 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE4", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE4", out stringValueOut));
             Assert.IsTrue(person1.RESERVE4 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE5", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE5", out stringValueOut));
             Assert.IsTrue(person1.RESERVE5 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE6", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE6", out stringValueOut));
             Assert.IsTrue(person1.RESERVE6 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE7", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE7", out stringValueOut));
             Assert.IsTrue(person1.RESERVE7 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE8", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE8", out stringValueOut));
             Assert.IsTrue(person1.RESERVE8 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE9", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE9", out stringValueOut));
             Assert.IsTrue(person1.RESERVE9 == stringValueOut);
 
-            person2.GetCustomFieldValue("RESERVE10", out stringValueOut);
+            FailIfNecessary(person2.GetCustomFieldValue("RESERVE10", out stringValueOut));
             Assert.IsTrue(person1.RESERVE10 == stringValueOut);
         }
 

@@ -1134,8 +1134,8 @@ namespace APIMasterTest
         public List<String> GetAPIVisitorIds(AccessEngine accessEngine)
         {
             List<String> ids = new List<String>();
-            ACEQuery query = new ACEQuery(accessEngine);
-            query.Select("VisId", "Visitors", "PersId IN (SELECT PersId FROM PERSONS WHERE LastName LIKE 'Visitor_%')");
+            using ACEQuery query = new ACEQuery(accessEngine);
+            query.Select("VisId", "Visitors", "PersId IN (SELECT PersId FROM PERSONS WHERE LastName LIKE 'Visitor\\_%' ESCAPE '\\')");
             while (query.FetchNextRow())
             {
                 ids.Add(GetString(query, "VisId"));
@@ -1147,7 +1147,7 @@ namespace APIMasterTest
         public List<String> GetVisitorClassIds(AccessEngine accessEngine)
         {
             List<String> ids = new List<String>();
-            ACEQuery query = new ACEQuery(accessEngine);
+            using ACEQuery query = new ACEQuery(accessEngine);
             query.Select("PersClassId", "PersClasses", "PersClassType='V'");
             while (query.FetchNextRow())
             {
@@ -1159,7 +1159,7 @@ namespace APIMasterTest
 
         public int GetVisitorCount(AccessEngine accessEngine)
         {
-            ACEQuery query = new ACEQuery(accessEngine);
+            using ACEQuery query = new ACEQuery(accessEngine);
             query.Select("Count(PersId) as VisCount", "Visitors", "");
             if (query.FetchNextRow())
             {
@@ -1170,7 +1170,7 @@ namespace APIMasterTest
 
         public void AddAPIVisitor(int numVisitors, String visitorPersClassId, AccessEngine accessEngine)
         {
-            ACEVisitors visitor = new ACEVisitors(accessEngine);
+            using ACEVisitors visitor = new ACEVisitors(accessEngine);
             visitor.FIRSTNAME = "API";
             visitor.LASTNAME = "Visitor_" + (numVisitors + 1);
             visitor.SEX = ACESexT.GENDER_UNKNOWN;
@@ -1194,7 +1194,7 @@ namespace APIMasterTest
             {
                 foreach (String visitorId in ids)
                 {
-                    ACEVisitors visitor = new ACEVisitors(accessEngine);
+                    using ACEVisitors visitor = new ACEVisitors(accessEngine);
                     FailIfNecessary(visitor.Get(visitorId));
                     FailIfNecessary(visitor.Delete());
 
@@ -1205,7 +1205,7 @@ namespace APIMasterTest
 
         public String AddAPIVisitorNoCheck(int numVisitors, String visitorPersClassId, AccessEngine accessEngine)
         {
-            ACEVisitors visitor = new ACEVisitors(accessEngine);
+            using ACEVisitors visitor = new ACEVisitors(accessEngine);
             visitor.FIRSTNAME = "API";
             visitor.LASTNAME = "Visitor_" + (numVisitors + 1);
             visitor.SEX = ACESexT.GENDER_UNKNOWN;
@@ -1220,7 +1220,7 @@ namespace APIMasterTest
 
         public void CheckVisitor(String visitorId, String visitorPersClassId, AccessEngine accessEngine)
         {
-            ACEVisitors visitor = new ACEVisitors(accessEngine);
+            using ACEVisitors visitor = new ACEVisitors(accessEngine);
             FailIfNecessary(visitor.Get(visitorId));
             Assert.IsTrue(visitor.GetPersonClassId() == visitorPersClassId, "Pers class does not match");
         }
@@ -1254,7 +1254,7 @@ namespace APIMasterTest
               String visitorClassId = "C" + n;
               String visitorId = AddAPIVisitorNoCheck(countBefore, visitorClassId, accessEngine);
 
-              ACEVisitors visitor = new ACEVisitors(accessEngine);
+              using ACEVisitors visitor = new ACEVisitors(accessEngine);
               FailIfNecessary(visitor.Get(visitorId));
               Assert.IsFalse(visitor.GetPersonClassId() == visitorClassId, "Pers class should not match");
               testContextInstance.WriteLine("Creation of visitor with invalid person class resulted in visitor with default person class " + visitor.GetPersonClassId());
